@@ -1,0 +1,30 @@
+using UnityEngine;
+
+public class Animal : MonoBehaviour
+{
+    [SerializeField]
+    float speed;
+
+    [SerializeField]
+    float time;
+
+    float startTime;
+    // Start is called before the first frame update
+    void Start()
+    {
+        startTime = Time.time;
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        // Moves a fixed distance per frame, so speed depends on frame rate.
+        transform.position += transform.forward * speed;
+
+        // Lives for time seconds after Start.
+        if (Time.time > startTime + time)
+        {
+            Destroy(gameObject);
+        }
+    }
+}
