@@ -163,8 +163,15 @@ namespace UnityEngine
 
     public static class Application
     {
-        public static string persistentDataPath = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Game");
+        static string dataPath = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Game");
         public static bool quitting;
+
+        // A folder the host can set; it exists once read, as Unity's does.
+        public static string persistentDataPath
+        {
+            get { System.IO.Directory.CreateDirectory(dataPath); return dataPath; }
+            set => dataPath = value;
+        }
         public static void Quit() => quitting = true;
     }
 
