@@ -1,5 +1,6 @@
 // Plain stand-in for the Unity engine, not Unity: layers, box colliders, linecasts and simple bodies.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
@@ -95,16 +96,21 @@ namespace UnityEngine
 
     public class CharacterController : Collider
     {
-        // Moves unless a solid box is in the way, and reports each box it touches.
+        // Moves along each axis unless a solid box is in the way, and reports each box it touches.
         public void Move(Vector3 motion)
         {
-            Vector3 from = transform.position;
-            transform.position = from + motion;
-            var touched = Engine.Colliders().Where(c => c != this && !c.isTrigger && Overlaps(c)).ToList();
-            if (touched.Count == 0) return;
-            transform.position = from;
+            var touched = new List<Collider>();
+            foreach (Vector3 axis in new[] { Vector3.right, Vector3.up, Vector3.forward })
+            {
+                Vector3 from = transform.position;
+                transform.position = from + Vector3.Scale(motion, axis);
+                var hits = Engine.Colliders().Where(c => c != this && !c.isTrigger && Overlaps(c)).ToList();
+                if (hits.Count == 0) continue;
+                transform.position = from;
+                touched.AddRange(hits.Except(touched));
+            }
             foreach (Collider c in touched)
-                Engine.SendMessage(gameObject, "OnControllerColliderHit", new ControllerColliderHit { point = c.ClosestPoint(from), collider = c });
+                Engine.SendMessage(gameObject, "OnControllerColliderHit", new ControllerColliderHit { point = c.ClosestPoint(transform.position), collider = c });
         }
     }
 
