@@ -79,13 +79,10 @@ public static class Program
     static void Report()
     {
         Scene scene = SceneManager.GetActiveScene();
-        if (scene.name == "Level" && Scenes.player)
-        {
-            PlayerController p = Scenes.player;
-            Console.WriteLine($"[{scene.name}] pos {p.transform.position} facing {p.transform.localEulerAngles.y:F0} fear {p.fear:F1} keys: {string.Join(",", GameManager.instance.keyList.Distinct())}");
-        }
-        else
-            Console.WriteLine($"[{scene.name}] buttons: {string.Join(" ", Scenes.buttons.Where(b => b.Value.ui.activeInHierarchy).Select(b => b.Key))}");
+        PlayerController p = Scenes.player;
+        string status = scene.name == "Level" && p ? $"pos {p.transform.position} facing {p.transform.localEulerAngles.y:F0} fear {p.fear:F1} keys: {string.Join(",", GameManager.instance.keyList.Distinct())}" : "";
+        string shown = string.Join(" ", Scenes.buttons.Where(b => b.Value.ui.activeInHierarchy).Select(b => b.Key));
+        Console.WriteLine(string.Join(" ", new[] { $"[{scene.name}]", status, shown == "" ? "" : "buttons: " + shown }.Where(x => x != "")));
         if (heard.Count > 0)
             Console.WriteLine("  sounds: " + string.Join(", ", heard.GroupBy(n => n).Select(g => g.Count() > 1 ? $"{g.Key} x{g.Count()}" : g.Key)));
         heard.Clear();

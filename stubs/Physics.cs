@@ -119,12 +119,11 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public Vector3 velocity;
-        public float mass = 1;
         public bool isKinematic;
 
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
-            if (!isKinematic) velocity += force / mass * (mode == ForceMode.Force ? Time.deltaTime : 1);
+            if (!isKinematic) velocity += force * (mode == ForceMode.Force ? Time.deltaTime : 1);
         }
 
         public void MovePosition(Vector3 position) => transform.position = position;
