@@ -42,7 +42,7 @@ namespace UnityEngine
             }
             Triggers();
             Input.EndFrame();
-            foreach (var o in toDestroy.ToList()) Remove(o as GameObject ?? ((Component)o).gameObject);
+            foreach (var o in toDestroy.OfType<GameObject>().ToList()) Remove(o);
             toDestroy.Clear();
         }
 
@@ -80,7 +80,7 @@ namespace UnityEngine
         }
 
         // Calls the named message on every script of the object, as SendMessage does.
-        public static void SendMessage(GameObject o, string message, params object[] args)
+        internal static void SendMessage(GameObject o, string message, params object[] args)
         {
             foreach (var m in o.components.OfType<MonoBehaviour>().ToList()) Send(m, message, args);
         }
