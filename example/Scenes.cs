@@ -147,8 +147,9 @@ public static class Scenes
 
         cutscene = Watch(Obj("Cutscene", new Vector3(0, 1, 44)));
         cutscene.SetActive(false);
-        Engine.Set(cutscene.AddComponent<GetThePlayer>(), "source", Sound(cutscene, "cue0", 1));
-        Engine.Set(cutscene.GetComponent<GetThePlayer>(), "clips", Array.ConvertAll(new[] { "cue0", "cue1", "cue2", "cue3", "cue4" }, n => Clip(n)));
+        GetThePlayer getThePlayer = cutscene.AddComponent<GetThePlayer>();
+        Engine.Set(getThePlayer, "source", Sound(cutscene, "cue0", 1));
+        Engine.Set(getThePlayer, "clips", Array.ConvertAll(new[] { "cue0", "cue1", "cue2", "cue3", "cue4" }, n => Clip(n)));
         AnimatorState scene = State("cutscene", 4, new EndingABehaviour());
         for (int i = 0; i < 5; i++)
             scene.events.Add(new AnimationEvent { time = 0.5f + i * 0.5f, function = "Play" + i });
