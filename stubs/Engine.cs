@@ -50,8 +50,7 @@ namespace UnityEngine
 
         internal static void Clear()
         {
-            foreach (var o in objects) { o.destroyed = true; o.components.ForEach(c => c.destroyed = true); }
-            objects.Clear();
+            foreach (var o in objects.ToList()) Remove(o);
             contacts.Clear();
         }
 

@@ -23,29 +23,41 @@ namespace UnityEngine
         public Vector3 center;
         public Vector3 size = Vector3.one;
 
-        internal Vector3 Min => Center - Half;
-        internal Vector3 Max => Center + Half;
-        Vector3 Center => transform.position + transform.rotation * Vector3.Scale(center, transform.lossyScale);
-        Vector3 Half
+        // The world box, without rotating its axes; computed once a query.
+        internal (Vector3 min, Vector3 max) Bounds()
         {
-            get { Vector3 s = Vector3.Scale(size, transform.lossyScale) / 2; return new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z)); }
+            Vector3 c = transform.position + transform.rotation * Vector3.Scale(center, transform.lossyScale);
+            Vector3 s = Vector3.Scale(size, transform.lossyScale) / 2;
+            Vector3 half = new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z));
+            return (c - half, c + half);
         }
 
-        internal bool Overlaps(Collider o) =>
-            Min.x < o.Max.x && o.Min.x < Max.x && Min.y < o.Max.y && o.Min.y < Max.y && Min.z < o.Max.z && o.Min.z < Max.z;
+        internal bool Overlaps(Collider o)
+        {
+            var (a, b) = Bounds();
+            var (c, d) = o.Bounds();
+            return a.x < d.x && c.x < b.x && a.y < d.y && c.y < b.y && a.z < d.z && c.z < b.z;
+        }
 
-        internal bool Contains(Vector3 p) =>
-            p.x > Min.x && p.x < Max.x && p.y > Min.y && p.y < Max.y && p.z > Min.z && p.z < Max.z;
+        internal bool Contains(Vector3 p)
+        {
+            var (min, max) = Bounds();
+            return p.x > min.x && p.x < max.x && p.y > min.y && p.y < max.y && p.z > min.z && p.z < max.z;
+        }
 
-        internal Vector3 ClosestPoint(Vector3 p) => new Vector3(
-            Mathf.Clamp(p.x, Min.x, Max.x), Mathf.Clamp(p.y, Min.y, Max.y), Mathf.Clamp(p.z, Min.z, Max.z));
+        internal Vector3 ClosestPoint(Vector3 p)
+        {
+            var (min, max) = Bounds();
+            return new Vector3(Mathf.Clamp(p.x, min.x, max.x), Mathf.Clamp(p.y, min.y, max.y), Mathf.Clamp(p.z, min.z, max.z));
+        }
 
         // Where the segment from a to b first enters the box, as a fraction of it, or -1.
         internal float Enter(Vector3 a, Vector3 b)
         {
             float tMin = 0, tMax = 1;
             float[] from = { a.x, a.y, a.z }, d = { b.x - a.x, b.y - a.y, b.z - a.z };
-            float[] lo = { Min.x, Min.y, Min.z }, hi = { Max.x, Max.y, Max.z };
+            var (min, max) = Bounds();
+            float[] lo = { min.x, min.y, min.z }, hi = { max.x, max.y, max.z };
             for (int i = 0; i < 3; i++)
             {
                 if (Math.Abs(d[i]) < 1e-9f) { if (from[i] < lo[i] || from[i] > hi[i]) return -1; continue; }
