@@ -56,7 +56,7 @@ public static class Scenes
         watched.Clear();
         GameObject gm = Obj("GameManager", Vector3.zero);
         AudioManager audio = gm.AddComponent<AudioManager>();
-        Engine.Set(audio, "clips", Array.ConvertAll(new[] { "puppetStep", "corner", "panic", "grassStep", "woodStep", "stepDirt" }, n => Clip(n)));
+        Engine.Set(audio, "clips", Clips("puppetStep", "corner", "panic", "grassStep", "woodStep", "stepDirt"));
         manager = gm.AddComponent<GameManager>();
         manager.audioManager = audio;
         manager.music = Sound(gm, "music", 600, true);
@@ -149,7 +149,7 @@ public static class Scenes
         cutscene.SetActive(false);
         GetThePlayer getThePlayer = cutscene.AddComponent<GetThePlayer>();
         Engine.Set(getThePlayer, "source", Sound(cutscene, "cue0", 1));
-        Engine.Set(getThePlayer, "clips", Array.ConvertAll(new[] { "cue0", "cue1", "cue2", "cue3", "cue4" }, n => Clip(n)));
+        Engine.Set(getThePlayer, "clips", Clips("cue0", "cue1", "cue2", "cue3", "cue4"));
         AnimatorState scene = State("cutscene", 4, new EndingABehaviour());
         for (int i = 0; i < 5; i++)
             scene.events.Add(new AnimationEvent { time = 0.5f + i * 0.5f, function = "Play" + i });
@@ -232,7 +232,7 @@ public static class Scenes
         GameObject chimes = Obj("Chimes", new Vector3(-3, 2, 8));
         Sound(chimes, "chime0", 1);
         SoundAnimation sounds = chimes.AddComponent<SoundAnimation>();
-        Engine.Set(sounds, "audioClips", Array.ConvertAll(new[] { "chime0", "chime1", "chime2", "break" }, n => Clip(n)));
+        Engine.Set(sounds, "audioClips", Clips("chime0", "chime1", "chime2", "break"));
         Engine.Set(sounds, "audioClipNumber", 1);
         AnimatorState swing = State("swing", 5);
         swing.events.Add(new AnimationEvent { time = 1, function = "Play0" });
@@ -278,6 +278,8 @@ public static class Scenes
     }
 
     static AudioClip Clip(string name, float length = 1) => new AudioClip(name, length);
+
+    static AudioClip[] Clips(params string[] names) => Array.ConvertAll(names, n => Clip(n));
 
     static AudioSource Sound(GameObject o, string clip, float length, bool playOnAwake = false)
     {
