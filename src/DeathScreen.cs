@@ -62,6 +62,7 @@ public class DeathScreen : MonoBehaviour
         visuals.gameObject.SetActive(false);
         ui.SetActive(false);
         uiCamera.SetActive(false);     
+        GameManager.instance.Player.cam.gameObject.SetActive(true);
         GameManager.instance.Player.gameObject.SetActive(true);
         AudioListener.pause = false;
         Time.timeScale = 1;

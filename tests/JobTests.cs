@@ -252,6 +252,7 @@ public class JobTests : GameTest
         Assert.False(Scenes.deathScreen.activated);
         Assert.Equal(1, Time.timeScale);
         Assert.True(Scenes.player.gameObject.activeSelf);
+        Assert.True(Scenes.player.cam.gameObject.activeSelf);
     }
 
     [Fact]
