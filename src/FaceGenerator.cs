@@ -4,9 +4,8 @@ public class FaceGenerator : MonoBehaviour
 {
     void Start()
     {
-        // The integer overload of Random.Range excludes the maximum, so each offset is either -1
-        // or 0.
-        GetComponent<MeshRenderer>().material.SetTextureOffset("_MainTex", new Vector2((float)Random.Range(-1,1), (float)Random.Range(-1, 1)));
+        // The float overload of Random.Range gives any offset between -1 and 1.
+        GetComponent<MeshRenderer>().material.SetTextureOffset("_MainTex", new Vector2((float)Random.Range(-1f,1f), (float)Random.Range(-1f, 1f)));
     }
     
 }

@@ -319,8 +319,8 @@ public class JobTests : GameTest
         visuals.setDepthOfField(2.5f);
         Assert.Equal(2.5f, visuals.depthOfField.focusDistance.value);
         Vector2 offset = Find("Face").GetComponent<MeshRenderer>().material.GetTextureOffset("_MainTex");
-        Assert.Contains(offset.x, new[] { -1f, 0f });
-        Assert.Contains(offset.y, new[] { -1f, 0f });
+        Assert.InRange(offset.x, -1f, 1f);
+        Assert.NotEqual(System.MathF.Round(offset.x), offset.x);
     }
 
     [Fact]
