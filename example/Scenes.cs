@@ -208,7 +208,7 @@ public static class Scenes
     {
         GameObject crow = Watch(Obj("Crow", new Vector3(-5, 3, 15)));
         Animal animal = crow.AddComponent<Animal>();
-        Engine.Set(animal, "speed", 0.05f);
+        Engine.Set(animal, "speed", 2.5f);
         Engine.Set(animal, "time", 3f);
 
         GameObject wisp = Obj("Wisp", new Vector3(0, 2, -1));

@@ -18,8 +18,8 @@ public class Animal : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Moves a fixed distance per frame, so speed depends on frame rate.
-        transform.position += transform.forward * speed;
+        // Moves speed units a second, whatever the frame rate.
+        transform.position += transform.forward * speed * Time.deltaTime;
 
         // Lives for time seconds after Start.
         if (Time.time > startTime + time)
