@@ -16,7 +16,7 @@ public static class TriangleUtil {
     /// 2,1,0.
     /// </summary>
     public static IEnumerable<int> FlipTriangle(this IEnumerable<int> src) {
-        var it = src.GetEnumerator();
+        using var it = src.GetEnumerator();
 
         while(true) {
             if(!it.MoveNext()) yield break;
