@@ -5,7 +5,7 @@ public class FaceGenerator : MonoBehaviour
     void Start()
     {
         // The float overload of Random.Range gives any offset between -1 and 1.
-        GetComponent<MeshRenderer>().material.SetTextureOffset("_MainTex", new Vector2((float)Random.Range(-1f,1f), (float)Random.Range(-1f, 1f)));
+        GetComponent<MeshRenderer>().material.SetTextureOffset("_MainTex", new Vector2(Random.Range(-1f,1f), Random.Range(-1f, 1f)));
     }
     
 }
