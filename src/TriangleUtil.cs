@@ -25,9 +25,9 @@ public static class TriangleUtil {
             var i1 = it.Current;
             // A trailing one or two indices that don't form a full triangle are dropped.
             if(!it.MoveNext()) yield break;
-            var a = it.Current;
+            var i2 = it.Current;
 
-            yield return a;
+            yield return i2;
             yield return i1;
             yield return i0;
 
