@@ -11,8 +11,8 @@ public class SaveManager
 {
 
     private StoryMachine storyMachine;
-    private StoryMachine soundState;
-    private StoryMachine musicState;
+    private StoryMachine soundTriggers;
+    private StoryMachine musicTriggers;
     private GameObject rain;
     public SaveGame savegame;
     public List<string> keyList;
@@ -22,8 +22,8 @@ public class SaveManager
         Debug.Log("START SAVE MANAGER");
         savegame = new SaveGame();
         storyMachine = gameManager.storyMachine;
-        soundState = gameManager.soundTriggers;
-        musicState = gameManager.musicTriggers;
+        soundTriggers = gameManager.soundTriggers;
+        musicTriggers = gameManager.musicTriggers;
         rain = gameManager.rain;
         // This is the same list object as gameManager.keyList, so keys added to it later are seen
         // by Save.
@@ -48,20 +48,20 @@ public class SaveManager
             savegame.ObjectState[i] = storyMachine.GetObjectState(i);
         }
 
-        if(soundState)
+        if(soundTriggers)
         {
-            for (int i = 0; i < soundState.GetStoryLength(); i++)
+            for (int i = 0; i < soundTriggers.GetStoryLength(); i++)
             {
-                savegame.soundState[i] = soundState.GetSoundState(i);
+                savegame.soundState[i] = soundTriggers.GetSoundState(i);
             }
 
         }
 
-        if(musicState)
+        if(musicTriggers)
         {
-            for (int i = 0; i < musicState.GetStoryLength(); i++)
+            for (int i = 0; i < musicTriggers.GetStoryLength(); i++)
             {
-                savegame.musicState[i] = musicState.GetSoundState(i);
+                savegame.musicState[i] = musicTriggers.GetSoundState(i);
             }
         }
 
