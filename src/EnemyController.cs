@@ -178,7 +178,7 @@ public class EnemyController : MonoBehaviour
         navMeshAgent.Move(transform.forward * Time.deltaTime * navMeshAgent.speed);
         charAnimator.Walk(navMeshAgent.speed*1.5f);
         // Step gap scales with frame time and speed: 4 * 0.02 s * 3 = 0.24 s.
-        if (Time.time > lastStep + 4*(Time.deltaTime * navMeshAgent.speed))
+        if (Time.time > lastStep + delay*(Time.deltaTime * navMeshAgent.speed))
         {
             audioSource.pitch= Random.Range(1.4f, 1.6f);
             audioSource.Play();
