@@ -7,7 +7,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
-/// One test a job of shared/JOBS.md, started as the player starts it.
+/// One test for each thing the player does, started as the player starts it.
 /// </summary>
 public class JobTests : GameTest
 {
