@@ -422,7 +422,7 @@ public class PlayerController : MonoBehaviour
 
         // Disabling this component stops Update, so the Animator can play the death animation
         // without player control.
-        arm.GetComponent<Arm>().enabled = false;
+        arm.enabled = false;
         GetComponent<Animator>().enabled = true;
         GetComponent<Animator>().SetTrigger("deathFrontPuppet");
         this.enabled = false;
